@@ -21,4 +21,14 @@ namespace mcupdater
         public Latest latest { get; set; }
         public IList<Version> versions { get; set; }
     }
+
+
+    /// <summary>
+    /// version_manifest.json "versions" array entry
+    /// </summary>
+    public class Version
+    {
+        public string id { get; set; }
+        public string url { get; set; }
+    }
 }
