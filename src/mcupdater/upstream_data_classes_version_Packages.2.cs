@@ -28,7 +28,7 @@ namespace mcupdater
         /// </summary>
         public Downloads downloads { get; set; }
         public string id { get; set; }
-        public int javaVersion { get; set; }
+        public object javaVersion { get; set; }
         public IList<Library> libraries { get; set; }
         /// <summary>
         /// Details of data needed for logging

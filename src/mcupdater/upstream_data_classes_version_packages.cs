@@ -91,7 +91,7 @@ namespace mcupdater
 
     public class Library
     {
-        public Rule rules { get; set; }
+        public IList<Rule> rules { get; set; }
     }
 
     /// <summary>
