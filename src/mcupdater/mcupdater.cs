@@ -30,7 +30,7 @@ namespace mcupdater
         public bool go()
         {
             // Set stuff internally
-            string url = "https://launchermeta.mojang.com/mc/game/version_manifest.json";
+            string url = Environment.GetEnvironmentVariable("MCUPDATER_MANIFEST") ?? "https://launchermeta.mojang.com/mc/game/version_manifest.json";
             bool snapshot = _snapshot;
             bool upToDate = false;
             string fname = _fname;
