@@ -94,15 +94,15 @@ namespace launchermeta
             string path = ctx.Request.Url.AbsolutePath;
             byte[] body = null;
             Match m = Regex.Match(path, @"^/v1/(packages/(?<id>[^/]+)\.json|objects/(?<id>[^/]+)/server\.jar)$");
+            string id = m.Groups["id"].Value;
             if (path == "/mc/game/version_manifest.json")
             {
                 var versions = Directory.GetFiles(_folder, "*.jar").Select(Path.GetFileNameWithoutExtension)
                     .Select(id => new { id, url = _root + "v1/packages/" + id + ".json" });
                 body = JsonSerializer.SerializeToUtf8Bytes(new { latest = new { release = _release, snapshot = _snapshot }, versions });
             }
-            else if (m.Success && File.Exists(Path.Combine(_folder, m.Groups["id"].Value + ".jar")))
+            else if (m.Success && File.Exists(Path.Combine(_folder, id + ".jar")))
             {
-                string id = m.Groups["id"].Value;
                 body = File.ReadAllBytes(Path.Combine(_folder, id + ".jar"));
                 if (path.StartsWith("/v1/packages/"))
                 {
