@@ -51,6 +51,11 @@ namespace mcupdater
                 }
             }
             fname = fname.Trim();
+            if (fname == "")
+            {
+                Console.WriteLine("No FILE given, run without options for usage.");
+                return 10;
+            }
             mcupdater mcup = new mcupdater(snapshot, fname);
             bool worked = mcup.go();
             if (exit)

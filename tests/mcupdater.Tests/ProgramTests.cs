@@ -68,6 +68,12 @@ namespace mcupdater.Tests
         }
 
         [Fact]
+        public void OptionsWithoutFileExit10()
+        {
+            Assert.Equal(10, run("-s", "-x").code);
+        }
+
+        [Fact]
         public void MissingJarDownloadsLatestRelease()
         {
             var (code, output) = run(_jar);
