@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 
 namespace mcupdater
 {
@@ -57,7 +58,15 @@ namespace mcupdater
                 return 10;
             }
             mcupdater mcup = new mcupdater(snapshot, fname);
-            bool worked = mcup.go();
+            bool worked = false;
+            try
+            {
+                worked = mcup.go();
+            }
+            catch (WebException e)
+            {
+                Console.WriteLine("Failed downloading from upstream: " + e.Message);
+            }
             if (exit)
             {
                 Console.WriteLine("\n\nDone.....  Press enter to exit");

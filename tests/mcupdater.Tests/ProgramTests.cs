@@ -119,5 +119,14 @@ namespace mcupdater.Tests
             Assert.Equal(0, code);
             Assert.Contains("Press enter to exit", output);
         }
+
+        [Fact]
+        public void UpstreamDownFailsWith1AndStillWaitsForEnter()
+        {
+            _server.Stop();
+            var (code, output) = run("-x", _jar);
+            Assert.Equal(1, code);
+            Assert.Contains("Press enter to exit", output);
+        }
     }
 }
