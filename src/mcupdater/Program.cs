@@ -40,12 +40,14 @@ namespace mcupdater
                     snapshot = true;
                     // don't add to fname cus its option
                     continue;
-                }  if (arg.ToLower().Trim() == "-x")
+                }
+                else if (arg.ToLower().Trim() == "-x")
                 {
                     exit = true;
                     // don't add to fname cus its option
                     continue;
-                }  else
+                }
+                else
                 {
                     // add to fname cus its not an option, space at end to make sure its not missing.
                     fname += arg + " ";
@@ -70,7 +72,7 @@ namespace mcupdater
             if (exit)
             {
                 Console.WriteLine("\n\nDone.....  Press enter to exit");
-                string rl = Console.ReadLine();
+                Console.ReadLine();
             }
             if (worked) { return 0; }
             else { return 1; }
